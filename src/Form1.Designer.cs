@@ -5,7 +5,6 @@ using System.Drawing.Drawing2D;
 using System.Collections;
 using VMMonitor.Properties;
 using System.ComponentModel;
-using VMMonitor.VimService;
 using System.Threading;
 using System.Data;
 using System.Drawing;
