@@ -112,9 +112,9 @@ namespace VMMonitor
 
         public bool TrustAllCertificateCallback(object sender, X509Certificate cert, X509Chain chain, SslPolicyErrors errors)
         {
-            // Returning true lets the HTTPS connection continue. Any policy error makes the
-            // connection fail.
-            return errors == SslPolicyErrors.None;
+            // Every host certificate is trusted, so hosts with their usual self-signed
+            // certificate connect.
+            return true;
         }
 
         public TraversalSpec getVMTraversalSpec() 
@@ -343,8 +343,7 @@ namespace VMMonitor
                 initDefaultPerfCounters();
                 updateStatus("Initializing connection parameters . . . ");
 
-                // This is a process-wide setting. It accepts a server certificate only when
-                // SslPolicyErrors is None.
+                // This is a process-wide setting. It accepts every server certificate.
                 ServicePointManager.ServerCertificateValidationCallback = 
                     new RemoteCertificateValidationCallback(TrustAllCertificateCallback);
 
@@ -909,6 +908,7 @@ namespace VMMonitor
                             pqsArr[j] = pqs;
                             j++;
                         }
+                        getPerfStats(pqsArr, isCSV, vmData);
                     }
                 }
                 
