@@ -937,7 +937,6 @@ namespace VMMonitor
         {
           Thread t = (Thread)threadHash[s];
           t.Interrupt();
-          t.Abort();
           t.Join();
         }
       }
