@@ -87,6 +87,23 @@ namespace VMMonitor.Tests
         }
 
         [Fact]
+        public void rightClickOnTheTitleLeavesTheWindowAsItWas()
+        {
+            Form1 form = TestHost.mainWindow("esx-one");
+            try
+            {
+                form.FormClicked(TestHost.find<Label>(form, "titleLabel"), new MouseEventArgs(MouseButtons.Right, 1, 20, 10, 0));
+                Application.DoEvents();
+                Assert.True(form.Visible);
+                Assert.Equal(FormWindowState.Normal, form.WindowState);
+            }
+            finally
+            {
+                TestHost.close(form);
+            }
+        }
+
+        [Fact]
         public void closingTheMainWindowStopsEveryWorker()
         {
             Form1 form = TestHost.mainWindow("esx-one", "esx-two");
