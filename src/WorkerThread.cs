@@ -433,9 +433,14 @@ namespace VMMonitor
             for (int i = 0, size = varArray.Count; i < size; i++)
             {
                 String varName = varArray[i].ToString();
+                // A name the host did not list, or a counter that the entity does not offer for
+                // the interval in pmArr, gets no query spec.
+                if (!counters.ContainsKey(varName) || (pmArr != null
+                    && !Array.Exists(pmArr, pm => pm.counterId == (int)counters[varName])))
+                {
+                    continue;
+                }
                 
-                    // Every name in varArray must exist in counters, which initPerfCounters fills.
-                    // The lookup result is unboxed straight to int.
                     int counterId = (int)counters[varName];
                     PerfCounterInfo info = (PerfCounterInfo)counterInfoMap[counterId];
                     // Two names that map to the same counter id keep only the first name seen.
