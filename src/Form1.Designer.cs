@@ -118,7 +118,11 @@ namespace VMMonitor
       path.AddArc(width - 30, 0, 30, 30, 0, -90);
       path.AddLine(new Point(30, 0), new Point(width - 30, 0));
       path.CloseFigure();
-      this.Region = new Region(path);
+      // The outline never changes, so the region is set once; setting it repaints the form.
+      if (this.Region == null)
+        this.Region = new Region(path);
+      path.Dispose();
+      p.Dispose();
     }
 
     /// <summary>
@@ -137,6 +141,9 @@ namespace VMMonitor
       vmDetailsList = new ArrayList();
       FormBorderStyle = FormBorderStyle.None;
       MaximizeBox = false;      
+      // The workers that buildUI starts post their results to this window, so its handle must
+      // exist before they start.
+      CreateHandle();
       buildUI();
       this.DoubleBuffered = true;
     }
@@ -159,6 +166,7 @@ namespace VMMonitor
     {
       setFormLookAndFeel();      
       populateTree();
+      this.ResumeLayout();
     }
 
     public void connectionDetailsNeeded()
@@ -263,27 +271,30 @@ namespace VMMonitor
             table.Padding = new Padding(0, 0, 0, 0);
             centerPanel.Controls.Add(table);
             ServerDetails sd1 = (ServerDetails)table.Controls[0];
-
-            hostLabel2.Text = details.ServerData.name;
-            hostLabel2.Image = Resources.correct;
-            hostLabel2.BackColor = System.Drawing.Color.FromArgb(145, 150, 156);            
+            // The host takes the label that a removed host left empty.
+            Label hostLabel = hostLabel2.Text.Length == 0 ? hostLabel2 : hostLabel1;
+            hostLabel.Text = details.ServerData.name;
+            hostLabel.Image = Resources.correct;
+            hostLabel.BackColor = System.Drawing.Color.FromArgb(145, 150, 156);            
             progressBar.Value = (int)1;
             progressBar.ForeColor = progressBar.BackColor;
           }
 
           this.Invalidate();
-          this.Enabled = true;
           progressBar.MarqueeAnimationSpeed = 0;
           progressBar.Value = progressBar.Minimum;
           this.updateStatusText("Retrieval successful :" + serverDetails.ServerData.name);
           progressBar.Visible = false;
         }
       }
-      catch (Exception)
+      catch (Exception ex)
       {
+        this.updateStatusText("Retrieval failed :: " + ex.Message);
       }
       finally
       {
+        this.ResumeLayout();
+        this.Enabled = true;
         this.populateGUIBusy = false;
       }
     }
@@ -371,7 +382,8 @@ namespace VMMonitor
         {
           updateStatusText("Aborting Thread : " + s);
           Thread worker = (Thread)this.threadHash[s];
-          worker.Abort();
+          if (worker != null)
+            worker.Abort();
 
           updateStatusText("Removing Worker Thread : " + s);
           updateStatusText("Removing Host Details in GUI : " + s);
@@ -405,7 +417,8 @@ namespace VMMonitor
         {
           updateStatusText("Aborting Thread : " + s);
           Thread worker = (Thread)this.threadHash[s];
-          worker.Abort();
+          if (worker != null)
+            worker.Abort();
 
           updateStatusText("Removing Worker Thread : " + s);
           updateStatusText("Removing Host Details in GUI : " + s);
@@ -465,7 +478,7 @@ namespace VMMonitor
       {
         newHostList = (ArrayList)resultHash["newHosts"];
       }
-      if (deletedList != null && deletedList.Count >= 2)
+      if (deletedList != null && GeneralUtil.vmHostList.Count == 0)
       {
         if (newHostList == null || newHostList.Count == 0)
         {
@@ -796,6 +809,11 @@ namespace VMMonitor
 
     public void updateStatusText(string txt)
     {
+      if (this.InvokeRequired)
+      {
+        this.BeginInvoke(new WorkerThread.UpdateStatus(updateStatusText), txt);
+        return;
+      }
       panel2.Controls.SetChildIndex(statusPanel, 0);
       if (statusChanageTimer == null)
       {
@@ -857,7 +875,7 @@ namespace VMMonitor
         uint TPM_RETURNCMD = 0x0100;
         int result = TrackPopupMenu(MainWindowMenu, TPM_RETURNCMD, this.Left + me.X, this.Top + me.Y, 0, this.Handle, (IntPtr)0);
         result &= 0xFFFF;
-        PostMessage(this.Handle, result, (IntPtr)0, (IntPtr)0);
+        PostMessage(this.Handle, 0x0112, (IntPtr)result, (IntPtr)0);
         switch (result)
         {
           case 0xF060:

@@ -14,7 +14,7 @@ namespace VMMonitor.Tests
     {
         static MainWindowTests()
         {
-            foreach (String name in new String[] { "esx-one", "esx-two" })
+            foreach (String name in new String[] { "esx-one", "esx-two", "esx-three" })
             {
                 TestHost.write(name, TestHost.counter("cpu.usage.average", "1250") + TestHost.counter("mem.usage.average", "4000")
                     + "<vm name=\"vm-" + name + "\" powerState=\"poweredOn\" guestOS=\"Linux\">"
@@ -29,6 +29,45 @@ namespace VMMonitor.Tests
             {
                 bar.DrawToBitmap(bitmap, new Rectangle(0, 0, bar.Width, bar.Height));
                 return bitmap.GetPixel(0, bar.Height / 2);
+            }
+        }
+
+        [Fact]
+        public void savedHostShowsWhenItAnswersBeforeTheWindowOpens()
+        {
+            GeneralUtil.vmHostList = new Hashtable();
+            GeneralUtil.vmHostList.Add("esx-one", TestHost.details("esx-one", 443, "root", "pw"));
+            Form1 form = new Form1();
+            try
+            {
+                // The worker has handed on the host's figures once it sleeps until the next refresh.
+                Thread worker = (Thread)TestHost.threads(form)["esx-one"];
+                while ((worker.ThreadState & ThreadState.WaitSleepJoin) == 0)
+                    Thread.Sleep(20);
+                form.Show();
+                TestHost.pump(() => TestHost.tables(form).Count == 1);
+                Assert.Equal("esx-one", TestHost.find<Label>(form, "hostLabel1").Text);
+            }
+            finally
+            {
+                TestHost.close(form);
+            }
+        }
+
+        [Fact]
+        public void hostDataWithoutTheHostLeavesTheWindowEnabledAndSaysSo()
+        {
+            Form1 form = TestHost.mainWindow("esx-one");
+            try
+            {
+                // loadData hands on no ServerData when the host returned no host system.
+                form.populateGUI(new VMHostDetails(), EventArgs.Empty);
+                Assert.True(form.Enabled);
+                Assert.StartsWith("Retrieval failed :: ", TestHost.find<Label>(form, "statusLabel").Text);
+            }
+            finally
+            {
+                TestHost.close(form);
             }
         }
 
@@ -79,6 +118,24 @@ namespace VMMonitor.Tests
                 Assert.Equal(25f, front.RowStyles[2].Height);
                 collapse.PerformClick();
                 Assert.Equal(140f, front.RowStyles[2].Height);
+            }
+            finally
+            {
+                TestHost.close(form);
+            }
+        }
+
+        [Fact]
+        public void aHostEnteredInPlaceOfTheFirstTakesTheFirstLabel()
+        {
+            Form1 form = TestHost.mainWindow("esx-one", "esx-two");
+            try
+            {
+                String kept = TestHost.find<Label>(form, "hostLabel2").Text;
+                TestHost.enterHosts(form, "esx-three", kept);
+                TestHost.pump(() => TestHost.tables(form).Count == 2 && TestHost.find<Label>(form, "hostLabel1").Text.Length > 0);
+                Assert.Equal("esx-three", TestHost.find<Label>(form, "hostLabel1").Text);
+                Assert.Equal(kept, TestHost.find<Label>(form, "hostLabel2").Text);
             }
             finally
             {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Threading;
 using System.Windows.Forms;
 using VMMonitor;
 using VMProgressBar;
@@ -73,6 +74,26 @@ namespace VMMonitor.Tests
             Assert.Single(changes);
             Assert.Equal(new String[] { "password", "port", "removed", "same", "user" }, sorted(changes["deleted"]));
             TestHost.close(form);
+        }
+
+        [Fact]
+        public void aHostWhoseConnectionFailedCanBeRemoved()
+        {
+            GeneralUtil.vmHostList = new Hashtable();
+            Form1 form = new Form1();
+            form.Show();
+            try
+            {
+                TestHost.enterHosts(form, "esx-none");
+                ((Thread)TestHost.threads(form)["esx-none"]).Join();
+                form.ConnectionFailedEventHandler("esx-none", EventArgs.Empty);
+                TestHost.enterHosts(form);
+                Assert.Empty(GeneralUtil.getVMHostList());
+            }
+            finally
+            {
+                TestHost.close(form);
+            }
         }
 
         private static String[] sorted(object list)

@@ -71,6 +71,16 @@ namespace VMMonitor.Tests
             GeneralUtil.vmHostList = new Hashtable();
             Form1 form = new Form1();
             form.Show();
+            enterHosts(form, hosts);
+            pump(() => tables(form).Count == hosts.Length && find<Label>(form, "hostLabel" + hosts.Length).Text.Length > 0);
+            return form;
+        }
+
+        /// <summary>
+        /// Opens the settings dialog from the main window and enters the hosts in it.
+        /// </summary>
+        public static void enterHosts(Form1 form, params String[] hosts)
+        {
             ServerSettings settings = ServerSettings.getInstance();
             EventHandler enter = delegate
             {
@@ -90,8 +100,6 @@ namespace VMMonitor.Tests
             settings.VisibleChanged += enter;
             form.SettingsClicked(null);
             settings.VisibleChanged -= enter;
-            pump(() => tables(form).Count == hosts.Length && find<Label>(form, "hostLabel" + hosts.Length).Text.Length > 0);
-            return form;
         }
 
         public static Hashtable threads(Form1 form)
