@@ -435,13 +435,16 @@ namespace VMMonitor
                 String varName = varArray[i].ToString();
                 // A name the host did not list, or a counter that the entity does not offer for
                 // the interval in pmArr, gets no query spec.
-                if (!counters.ContainsKey(varName) || (pmArr != null
-                    && !Array.Exists(pmArr, pm => pm.counterId == (int)counters[varName])))
+                if (!counters.ContainsKey(varName))
                 {
                     continue;
                 }
                 
                     int counterId = (int)counters[varName];
+                    if (pmArr != null && !Array.Exists(pmArr, pm => pm.counterId == counterId))
+                    {
+                        continue;
+                    }
                     PerfCounterInfo info = (PerfCounterInfo)counterInfoMap[counterId];
                     // Two names that map to the same counter id keep only the first name seen.
                     if (!hash.ContainsKey(counterId))
