@@ -445,7 +445,6 @@ namespace VMMonitor
                     {
                         continue;
                     }
-                    PerfCounterInfo info = (PerfCounterInfo)counterInfoMap[counterId];
                     // Two names that map to the same counter id keep only the first name seen.
                     if (!hash.ContainsKey(counterId))
                     {
@@ -805,13 +804,11 @@ namespace VMMonitor
 
             Boolean isCSV = false;
             int intervalId = 20;
-            String dnsName = vmhd.DnsName;
             ManagedObjectReference entityMor = vmhd.HostSystem;
             // The interval id 20 selects the 20-second statistics interval, matching the comment
             // in getPerfQuerySpec.
             PerfMetricId[] pmArr = getAvailablePerfMetricIds(entityMor, intervalId);
             Hashtable availCounterHash = getAvailableCounters(pmArr, hostVarList);
-            ArrayList temp = new ArrayList();
             ArrayList keysList = new ArrayList(availCounterHash.Keys);
             // The array is sized to the number of distinct counters available, and it is filled in
             // the key order of the hashtable.
@@ -834,14 +831,12 @@ namespace VMMonitor
                 // Only powered-on VMs are queried. Powered-off ones keep default figures.
                 if (vmData.PowerOn)
                 {
-                    dnsName = vmData.name;
                     entityMor = vmData.VirtualMachine;
                     pmArr = getAvailablePerfMetricIds(entityMor, intervalId);
                     // This table is keyed by VM name, so powered-on VMs must have distinct names.
                     // Hashtable.Add throws on a repeated key.
                     perfMetricHash.Add(vmData.name, pmArr);
                     availCounterHash = getAvailableCounters(pmArr, vmVarList);
-                    temp = new ArrayList();
                     keysList = new ArrayList(availCounterHash.Keys);
                     pqsArr = new PerfQuerySpec[keysList.Count];
                     j = 0;
@@ -852,7 +847,7 @@ namespace VMMonitor
                         pqsArr[j] = pqs;
                         j++;
                     }
-                    getPerfStats(pqsArr, isCSV,(VMData)vmhd.vmList[i]);
+                    getPerfStats(pqsArr, isCSV,vmData);
             }
             }
             // The first complete set of figures is published once, before the polling loop starts.
@@ -866,7 +861,7 @@ namespace VMMonitor
                     // the next sleep.
                     Thread.Sleep(ServerSettings.getInstance().getRefreshInterval() * 60000);
                 }
-                catch (ThreadInterruptedException e)
+                catch (ThreadInterruptedException)
                 {
                 }
                 // runFlag is checked again after waking. A stop requested during the sleep then
@@ -874,11 +869,9 @@ namespace VMMonitor
                 if (!runFlag)
                     break;
 
-                dnsName = vmhd.DnsName;
                 entityMor = vmhd.HostSystem;
                 pmArr = getAvailablePerfMetricIds(entityMor, intervalId);
                 availCounterHash = getAvailableCounters(pmArr, hostVarList);
-                temp = new ArrayList();
                 keysList = new ArrayList(availCounterHash.Keys);
                 pqsArr = new PerfQuerySpec[keysList.Count];
                 j = 0;
@@ -898,14 +891,12 @@ namespace VMMonitor
                     VMData vmData = (VMData)vmhd.vmList[i];
                     if (vmData.PowerOn)
                     {
-                        dnsName = vmData.name;
                         entityMor = vmData.VirtualMachine;
                         // Refresh passes reuse the metric ids found at load time instead of
                         // querying them again. Only VMs that were powered on during loadData have
                         // an entry here.
                         pmArr = (PerfMetricId[])perfMetricHash[vmData.name];
                         availCounterHash = getAvailableCounters(pmArr, vmVarList);
-                        temp = new ArrayList();
                         keysList = new ArrayList(availCounterHash.Keys);
                         pqsArr = new PerfQuerySpec[keysList.Count];
                         j = 0;
@@ -1201,22 +1192,10 @@ namespace VMMonitor
             // previous values.
             try
             {
-                DateTime st1 = DateTime.Now;
-                int m1 = st1.Minute;
-                DateTime st2 = DateTime.Now;
-                int s1 = st2.Second;
-                DateTime st3 = DateTime.Now;
-                int ms1 = st3.Millisecond;
                 //
                 // Invoke existing web service to get performance statistics 
                 //
                 retval = VIM_SERVICE.QueryPerf(PERF_MGR, pqsArr);
-                DateTime et1 = DateTime.Now;
-                int m2 = et1.Minute;
-                DateTime et2 = DateTime.Now;
-                int s2 = et2.Second;
-                DateTime et3 = DateTime.Now;
-                int ms2 = et3.Millisecond;
                 if (retval != null)
                 {
                     foreach (PerfEntityMetricBase pembs in retval)
