@@ -276,7 +276,7 @@ namespace VMMonitor
             hostLabel.Text = details.ServerData.name;
             hostLabel.Image = Resources.correct;
             hostLabel.BackColor = System.Drawing.Color.FromArgb(145, 150, 156);            
-            progressBar.Value = (int)1;
+            progressBar.Value = 1;
             progressBar.ForeColor = progressBar.BackColor;
           }
 
@@ -599,11 +599,10 @@ namespace VMMonitor
     {
       updateStatusText("Refreshing GUI ... ");
       VMHostDetails vmhd = (VMHostDetails)o;
-      int counter = 0;
       TableLayoutPanel table = (TableLayoutPanel)this.tableHash[vmhd.ServerData.name];
       ServerDetails sdui = (ServerDetails)table.Controls[0];
       sdui.ServerData = vmhd.ServerData;
-      for (int n = counter; n < counter + vmhd.vmList.Count; n++)
+      for (int n = 0; n < vmhd.vmList.Count; n++)
       {
         VMDetails ui = (VMDetails)table.Controls[n + 1];
         ui.vmData = (VMData)vmhd.vmList[n];
@@ -696,9 +695,7 @@ namespace VMMonitor
 
           if (pullUp)
           {
-            Point point = c.Location;
-            point = new Point(point.X, c.Location.Y - 115);
-            c.Location = point;
+            c.Location = new Point(c.Location.X, c.Location.Y - 115);
           }
         }
         this.OnResize(new EventArgs());
@@ -717,9 +714,7 @@ namespace VMMonitor
             pullUp = true;
           }
           {
-            Point point = c.Location;
-            point = new Point(point.X, c.Location.Y - 175);
-            c.Location = point;
+            c.Location = new Point(c.Location.X, c.Location.Y - 175);
           }
         }
         tab.RowStyles[0] = new RowStyle(SizeType.Absolute, 25f);
@@ -754,9 +749,7 @@ namespace VMMonitor
 
           if (pullDown)
           {
-            Point point = c.Location;
-            point = new Point(point.X, c.Location.Y + 115);
-            c.Location = point;
+            c.Location = new Point(c.Location.X, c.Location.Y + 115);
           }
         }
         this.OnResize(new EventArgs());
@@ -771,9 +764,7 @@ namespace VMMonitor
         {
           VMDetails c = (VMDetails)tab.Controls[i];
           {
-            Point point = c.Location;
-            point = new Point(point.X, c.Location.Y + 175);
-            c.Location = point;
+            c.Location = new Point(c.Location.X, c.Location.Y + 175);
           }
         }
         tab.RowStyles[0] = new RowStyle(SizeType.Absolute, 200f);
