@@ -102,6 +102,9 @@ namespace VMMonitor
     protected override void OnPaint(PaintEventArgs e)
     {
       base.OnPaint(e);
+      // The outline never changes, so the region is set once; setting it repaints the form.
+      if (this.Region != null)
+        return;
       Graphics gfx = e.Graphics;
       Pen p = new Pen(Color.Black);
 
@@ -118,9 +121,7 @@ namespace VMMonitor
       path.AddArc(width - 30, 0, 30, 30, 0, -90);
       path.AddLine(new Point(30, 0), new Point(width - 30, 0));
       path.CloseFigure();
-      // The outline never changes, so the region is set once; setting it repaints the form.
-      if (this.Region == null)
-        this.Region = new Region(path);
+      this.Region = new Region(path);
       path.Dispose();
       p.Dispose();
     }
